@@ -6,6 +6,7 @@ public class PlayerController : MonoBehaviour
     public float speed = 1;
     public float jumpVel = 2;
     bool OnGround;
+    int groundContacts;
     public GameObject flame;
     public GameManager gm;
     public bool blocked;
@@ -64,6 +65,7 @@ public class PlayerController : MonoBehaviour
     {
         if(col.gameObject.tag == "ground")
         {
+            groundContacts++;
             OnGround = true;
             GetComponent<Animator>().SetBool("jump", false);
             Debug.Log("On Ground");
@@ -85,10 +87,9 @@ public class PlayerController : MonoBehaviour
 
     private void OnCollisionExit2D(Collision2D col)
     {
-        if (col.gameObject.tag == "ground")
+        // OnGround clears only when no ground collider is still touching.
+        if (col.gameObject.tag == "ground" && --groundContacts == 0)
         {
-            // Leaving any ground collider clears OnGround, even if another ground collider is
-            // still touching.
             OnGround = false;
             GetComponent<Animator>().SetBool("jump", true);
             Debug.Log("On Air");

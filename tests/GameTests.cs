@@ -42,7 +42,12 @@ public class GameTests
     {
         Program.Run(1, KeyCode.W);
         Assert.Equal(0, Player.GetComponent<Rigidbody2D>().velocity.y);
+        // Crossing a seam: the next ground is entered before the first one is left.
+        var next = new GameObject("ground") { tag = "ground" };
+        next.AddComponent<Collider2D>();
         Touch("player", "ground");
+        Host.Contact(Find("player"), next, true);
+        Touch("player", "ground", false);
         Program.Run(3, KeyCode.UpArrow);
         Assert.Equal(2, Player.GetComponent<Rigidbody2D>().velocity.y);
         Assert.True(Anim("player").GetBool("jump"));
