@@ -118,7 +118,7 @@ public class MinotaurBehaviour : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        if (player != null)
+        if (player != null && player.GetComponent<PlayerController>().blocked)
         {
             player.GetComponent<PlayerController>().speed = playerSpeed;
             player.GetComponent<PlayerController>().blocked = false;
