@@ -28,6 +28,7 @@ public class GobletBehaviour : MonoBehaviour
         if(collision.gameObject.tag == "player")
         {
             gm.LostALife();
+            Destroy(gameObject);
         }
     }
 }
