@@ -70,7 +70,7 @@ public static class Program
         gm.endGame = Make("endGame", 0, 0).AddComponent<Text>();
 
         var flame = Make("flame", 0, 0, "Untagged", true);
-        flame.AddComponent<NewBehaviourScript>();
+        flame.AddComponent<FlameBehaviour>();
         flame.AddComponent<Collider2D>().isTrigger = true;
 
         var player = Make("player", 0, 0, "player");

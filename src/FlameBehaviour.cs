@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class NewBehaviourScript : MonoBehaviour
+public class FlameBehaviour : MonoBehaviour
 {
     public float speed = 3;
 
