@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour
     void Start()
     {
         flameLives = 5;
-        flameText.text = "Lives: " + 5;
+        flameText.text = "Lives: " + flameLives;
         over = false;
         freeze = false;
     }
