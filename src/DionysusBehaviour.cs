@@ -30,7 +30,7 @@ public class DionysusBehaviour : MonoBehaviour
 
         counter -= Time.deltaTime;
 
-        Debug.DrawLine(new Vector3(launchPoint.transform.position.x, launchPoint.transform.position.y, launchPoint.transform.position.z),
+        Debug.DrawLine(launchPoint.transform.position,
             new Vector3(launchPoint.transform.position.x + range, launchPoint.transform.position.y, launchPoint.transform.position.z));
 
         // Only fires while the player is ahead of the launch point and within range units of it
